@@ -78,8 +78,7 @@ namespace GarvoVo.HotKeys
 			if (key == Keys.None)
 				throw new HotKeyException("A hotkey can only be bound to a key being pressed.");
 
-			Boolean success = RegisterHotKey(_Handle, _ID, keyModifier, key);
-			if (!success)
+			if (!RegisterHotKey(_Handle, _ID, keyModifier, key))
 				throw new HotKeyException("Hotkey is already registered.");
 		}
 		#endregion
